@@ -65,18 +65,26 @@ public static class Program
         }
         else if (w[0] == "show" && w.Length == 1)
         {
-            foreach (GameObject o in Engine.Objects.Where(o => o.activeInHierarchy && o.GetComponent<Text>() != null))
+            foreach (GameObject o in Engine.Objects.Where(o => o.activeInHierarchy))
             {
-                Console.WriteLine(Path(o.transform) + ": " + o.GetComponent<Text>().text);
+                string text = o.GetComponent<Text>()?.text ?? o.GetComponent<InputField>()?.text ?? o.GetComponent<Toggle>()?.isOn.ToString();
+                if (text != null)
+                {
+                    Console.WriteLine(Path(o.transform) + ": " + text);
+                }
             }
             Console.WriteLine("panels: " + string.Join(", ", panels.Where(p => GameObject.Find(p) != null)));
             Console.WriteLine("music: " + (GameObject.Find("AudioManager").GetComponent<AudioSource>().isPlaying ? "playing" : "paused"));
+            Console.WriteLine("sounds: " + string.Join(", ", Engine.Objects.Where(o => o.name.EndsWith("Music(Clone)")).Select(o => o.name)));
             Console.WriteLine(string.Join(", ", new[] { "PedestrianList", "InfectedPersonList", "EnemyList" }.Select(l => l + " " + GameObject.Find(l).transform.childCount)));
         }
         else if (w[0] == "show")
         {
-            GameObject o = Engine.Objects.FirstOrDefault(x => x.name == w[1]);
-            Console.WriteLine(o == null ? "no object " + w[1] : $"{o.name} at {o.transform.position}, tag {o.tag}, layer {o.layer}, {(o.activeInHierarchy ? "active" : "inactive")}; children: "
+            string name = line.Trim().Substring(4).Trim();
+            GameObject o = Engine.Objects.FirstOrDefault(x => x.name == name);
+            Material m = o?.GetComponent<Renderer>()?.sharedMaterial;
+            Console.WriteLine(o == null ? "no object " + name : $"{o.name} at {o.transform.position}, tag {o.tag}, layer {o.layer}, {(o.activeInHierarchy ? "active" : "inactive")}"
+                + (m == null ? "" : $", material {m.name} {m.color}") + "; children: "
                 + string.Join(", ", Enumerable.Range(0, o.transform.childCount).Select(i => o.transform.GetChild(i).name)));
         }
         else

@@ -64,11 +64,11 @@ namespace UnityEngine
 
         /// <summary>
         /// Moves with no blocking, then reports each solid collider that it overlaps where the
-        /// frame's physics step last found it.
+        /// frame's physics step last found it. Standing still touches nothing.
         /// </summary>
         public void Move(Vector3 motion)
         {
-            if (!live)
+            if (!live || motion.x == 0 && motion.y == 0 && motion.z == 0)
             {
                 return;
             }

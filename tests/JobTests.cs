@@ -211,6 +211,13 @@ public class JobTests
         Assert.Equal(1, Count("InfectMusic(Clone)"));
         Assert.NotNull(p.transform.Find("CharacterEffect(Clone)"));
         Do("run 1");
+
+        // A follower recruits for its leader, and stops within 1.5 of it.
+        int count = Player.takeCount;
+        Pedestrian_Control q = Neutral(p.transform.position);
+        Do("run 0.1");
+        Assert.Same(Player.transform, q.lead_Transform);
+        Assert.Equal((count + 1).ToString(), Player.takeCountLabel.text);
         Player.moveSpeed = 0;
         Do("run 1");
         Vector3 stop = p.transform.position;
@@ -218,17 +225,12 @@ public class JobTests
         Do("run 0.5");
         Assert.Equal(stop, p.transform.position);
 
-        // A follower recruits for its leader; a rival recruits for itself.
-        int count = Player.takeCount;
-        Pedestrian_Control q = Neutral(p.transform.position);
-        Do("run 0.05");
-        Assert.Same(Player.transform, q.lead_Transform);
-        Assert.Equal((count + 1).ToString(), Player.takeCountLabel.text);
+        // A rival recruits for itself.
         EnemyAI_Control rival = Under<EnemyAI_Control>("EnemyList")[0];
         rival.transform.position = new Vector3(-30, 0, -30);
         Pedestrian_Control r = Neutral(rival.transform.position);
         Do("run 0.05");
-        rival.GetComponent<CharacterController>().Move(Vector3.zero);
+        rival.GetComponent<CharacterController>().Move(new Vector3(0, 0, 0.1f));
         Assert.Same(rival.transform, r.lead_Transform);
         Assert.Equal(rival.EnemyMaterial.color, r.pedestrianMaterial.color);
         Assert.Equal(rival.gameObject.layer + 1, r.gameObject.layer);
@@ -247,7 +249,7 @@ public class JobTests
         rivals[0].transform.position = new Vector3(-30, 0, -30);
         Pedestrian_Control p = Neutral(rivals[0].transform.position);
         Do("run 0.05");
-        rivals[0].GetComponent<CharacterController>().Move(Vector3.zero);
+        rivals[0].GetComponent<CharacterController>().Move(new Vector3(0, 0, 0.1f));
         Assert.Equal(2, rivals[0].takeCount);
         Vector3 ahead = Player.transform.position + new Vector3(0, 0, 0.8f);
         rivals[1].transform.position = ahead;
