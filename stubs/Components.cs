@@ -129,11 +129,6 @@ namespace UnityEngine
         {
             values[name] = value;
         }
-
-        public int GetInteger(string name)
-        {
-            return values.TryGetValue(name, out int v) ? v : 0;
-        }
     }
 
     public class AudioSource : Behaviour

@@ -208,12 +208,12 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time)
         {
-            Engine.invokes.Add(new Engine.Timer { behaviour = this, method = methodName, due = Time.time + time });
+            Engine.invokes.Add(new Engine.Timer { target = this, method = methodName, due = Engine.time + time });
         }
 
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
-            Engine.invokes.Add(new Engine.Timer { behaviour = this, method = methodName, due = Time.time + time, repeat = repeatRate });
+            Engine.invokes.Add(new Engine.Timer { target = this, method = methodName, due = Engine.time + time, repeat = repeatRate });
         }
 
         /// <summary>

@@ -12,7 +12,6 @@ namespace UnityEngine
         internal class Timer
         {
             public Object target;
-            public MonoBehaviour behaviour;
             public string method;
             public double due;
             public float repeat;
@@ -94,7 +93,7 @@ namespace UnityEngine
             Frame();
         }
 
-        public static void Frame()
+        internal static void Frame()
         {
             down = pressed;
             pressed = KeyCode.None;
@@ -108,7 +107,7 @@ namespace UnityEngine
             {
                 Call(b, "Update");
             }
-            Due(invokes, t => Call(t.behaviour, t.method));
+            Due(invokes, t => Call((MonoBehaviour)t.target, t.method));
             foreach (MonoBehaviour b in Behaviours(true))
             {
                 Call(b, "LateUpdate");
@@ -130,7 +129,7 @@ namespace UnityEngine
                 {
                     timers.Remove(t);
                 }
-                if (!(t.behaviour ?? t.target).destroyed)
+                if (!t.target.destroyed)
                 {
                     run(t);
                 }
@@ -228,11 +227,6 @@ namespace UnityEngine
         public static float deltaTime
         {
             get { return 0.05f; }
-        }
-
-        public static float time
-        {
-            get { return (float)Engine.time; }
         }
     }
 
