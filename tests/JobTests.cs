@@ -44,7 +44,7 @@ public class JobTests
     static GameObject Find(string name) => GameObject.Find(name);
     static Player_Control Player => Find("Player").GetComponent<Player_Control>();
     static AudioSource Music => Find("AudioManager").GetComponent<AudioSource>();
-    static Save Saved(string dir) => JsonMapper.ToObject<Save>(File.ReadAllText(dir + "/Json.json"));
+    Save Saved() => JsonMapper.ToObject<Save>(File.ReadAllText(dir + "/Json.json"));
     static T[] Under<T>(string list) where T : class =>
         Enumerable.Range(0, Find(list).transform.childCount).Select(i => Find(list).transform.GetChild(i).GetComponent<T>()).ToArray();
     static int Count(string name) => Engine.Objects.Count(o => o.name == name);
@@ -93,7 +93,7 @@ public class JobTests
     {
         Launch();
         Do("type NameInput Ann", "send StartPanel OnStartGameButton");
-        Assert.Equal("Ann", Saved(dir).save_playerName);
+        Assert.Equal("Ann", Saved().save_playerName);
         Assert.Equal("Ann", Player.nameLabel.text);
         Assert.Null(Find("StartPanel"));
         Assert.NotNull(Find("PlayerMsgPanel"));
@@ -114,7 +114,7 @@ public class JobTests
     {
         Launch("{\"save_playerName\":\"Bob\",\"save_topScore\":0,\"save_isAudio\":true,\"save_isShake\":true}");
         Do("type NameInput", "send StartPanel OnStartGameButton");
-        Assert.Equal("游客", Saved(dir).save_playerName);
+        Assert.Equal("游客", Saved().save_playerName);
         Assert.Equal("游客", Player.nameLabel.text);
     }
 
@@ -127,14 +127,14 @@ public class JobTests
         Assert.True(Find("ShakeToggle").GetComponent<Toggle>().isOn);
         Do("send SettingPanel OnAudioToggle true");
         Assert.True(Music.isPlaying);
-        Assert.True(Saved(dir).save_isAudio);
+        Assert.True(Saved().save_isAudio);
         Do("send SettingPanel OnShakeToggle false");
-        Assert.False(Saved(dir).save_isShake);
+        Assert.False(Saved().save_isShake);
         Assert.Equal(0, Lines("Handheld: Vibrate"));
         Do("send SettingPanel OnShakeToggle true", "send SettingPanel OnAudioToggle false");
         Assert.Equal(1, Lines("Handheld: Vibrate"));
         Assert.False(Music.isPlaying);
-        Assert.False(Saved(dir).save_isAudio);
+        Assert.False(Saved().save_isAudio);
         Do("send SettingPanel OnColsePanelButton");
         Assert.Null(Find("SettingPanel"));
     }
@@ -335,7 +335,7 @@ public class JobTests
         Assert.Equal(Player.takeCount + "人", over.takeCountLabel.text);
         Assert.NotEmpty(over.easterEggLabel.text);
         Assert.Equal("0:00", Timer());
-        Assert.Equal(Player.takeCount, Saved(dir).save_topScore);
+        Assert.Equal(Player.takeCount, Saved().save_topScore);
         Assert.Null(Find("PlayerMsgPanel"));
         Assert.Null(Find("Joystick"));
         Assert.Equal(1, Count("GameWinMusic(Clone)"));
@@ -350,7 +350,7 @@ public class JobTests
     {
         Launch("{\"save_playerName\":\"Bob\",\"save_topScore\":500,\"save_isAudio\":true,\"save_isShake\":true}");
         Do("send StartPanel OnStartGameButton", "run 121.1");
-        Assert.Equal(500, Saved(dir).save_topScore);
+        Assert.Equal(500, Saved().save_topScore);
         Assert.Equal(500, AllManager.topScore);
     }
 
