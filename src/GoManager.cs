@@ -299,10 +299,17 @@ public class GoManager : MonoBehaviour
             string jsonStr = sr.ReadToEnd();         //读取文件
             sr.Close();
             // The parsed values replace every static setting; a file missing a field gives that
-            // field its default.
-            Save save = LitJson.JsonMapper.ToObject<Save>(jsonStr);     //解析成存档数据
-            SetSaveData(save);
-            print("读取成功");
+            // field its default, and a file that can't be parsed leaves every setting as it was.
+            try
+            {
+                Save save = LitJson.JsonMapper.ToObject<Save>(jsonStr);     //解析成存档数据
+                SetSaveData(save);
+                print("读取成功");
+            }
+            catch (Exception e)
+            {
+                print("存档读取异常：" + e.Message);
+            }
         }
         else
         {

@@ -74,6 +74,10 @@ public class JobTests
         Assert.Equal("7", Find("TopScore").GetComponent<Text>().text);
         Assert.False(Music.isPlaying);
         Assert.False(AllManager.isShake);
+
+        Launch("{\"save_playerName\":\"Bo");
+        Assert.Equal("游客", Find("NameInput").GetComponent<InputField>().text);
+        Assert.Equal(9, Find("EnemyList").transform.childCount);
     }
 
     [Fact]
