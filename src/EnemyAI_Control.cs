@@ -24,7 +24,7 @@ public class EnemyAI_Control : MonoBehaviour
     /// <summary>
     /// Player脚本
     /// </summary>
-    private Player_Control playeCs;
+    private Player_Control playerCs;
 
     /// <summary>
     /// 计数器
@@ -95,7 +95,7 @@ public class EnemyAI_Control : MonoBehaviour
         EnemyMaterial.color = new Color(randomA, randomB, randomC);
        
         // Needs a GameObject named "Player" carrying Player_Control, or Start throws.
-        playeCs = GameObject.Find("Player").GetComponent<Player_Control>();
+        playerCs = GameObject.Find("Player").GetComponent<Player_Control>();
 
         canvas = transform.Find("Canvas");
 
@@ -123,7 +123,7 @@ public class EnemyAI_Control : MonoBehaviour
         SetEndPositionMove();
 
         // The label only turns toward the camera within 20 units of the player.
-        if (Vector3.Distance(transform.position, playeCs.transform.position) < 20f){
+        if (Vector3.Distance(transform.position, playerCs.transform.position) < 20f){
             canvas.LookAt(Camera_Manager._instance.transform);
         }
     }
@@ -143,7 +143,7 @@ public class EnemyAI_Control : MonoBehaviour
             //设置为父类
             pCs.SetFollow(pCs, EnemyMaterial, characterType, lead_Transform);
             //创建感染的特效
-            GoManager._instance.CerateCharacterEffect(o.transform);
+            GoManager._instance.CreateCharacterEffect(o.transform);
         }
         else if (o.transform.GetComponent<EnemyAI_Control>() != null) {
             print("敌人碰到其他敌人");

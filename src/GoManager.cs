@@ -20,7 +20,7 @@ public class GoManager : MonoBehaviour
     [HideInInspector] public Transform infectedPersonList;
     private int batchCount = 1;
     private int batchNum = 0;
-    private int pedCerateCount = 0;
+    private int pedCreateCount = 0;
     /// <summary>
     /// Rivals use layers 14 + 2i with follower layers one higher, so nine rivals take layers
     /// 14..31, the last layer Unity has.
@@ -75,14 +75,14 @@ public class GoManager : MonoBehaviour
         // Three waves of pedestrians, at 0, 3 and 6 seconds.
         for (int i = 0; i < 3; i++)
         {
-            Invoke("InitCeratePedestrian",addTime);
+            Invoke("InitCreatePedestrian",addTime);
             addTime += 3;
         }
         CreateEnemys();
     }
     void Update()
     {
-        DetectionCeratePedestrian();
+        DetectionCreatePedestrian();
         AndroidReturnButton();
     }
     /// <summary>
@@ -130,7 +130,7 @@ public class GoManager : MonoBehaviour
     /// <summary>
     /// 初始创建随机移动模型
     /// </summary>
-    private void InitCeratePedestrian() {
+    private void InitCreatePedestrian() {
         for (int i = 0; i < mayPointList.Count; i++)
         {
             GameObject commonObj = Resources.Load("Pedestrian") as GameObject;
@@ -138,15 +138,15 @@ public class GoManager : MonoBehaviour
             obj.transform.localPosition = mayPointList[i].position;
             obj.transform.localRotation = mayPointList[i].localRotation;
         }
-        // After two initial waves, DetectionCeratePedestrian takes over topping up the crowd.
-        pedCerateCount++;
+        // After two initial waves, DetectionCreatePedestrian takes over topping up the crowd.
+        pedCreateCount++;
         
     }
     /// <summary>
     /// 延时创建路人
     /// </summary>
     /// <returns></returns>
-    IEnumerator DelayCeratePedestrian() {
+    IEnumerator DelayCreatePedestrian() {
         while (true)
         {
             for (int i = 0; i < genericpPoint.childCount; i++)
@@ -231,11 +231,11 @@ public class GoManager : MonoBehaviour
     /// <summary>
     /// 检测可不可以生成路人
     /// </summary>
-    public void DetectionCeratePedestrian()
+    public void DetectionCreatePedestrian()
     {
         // Below 80 pedestrians, a full set is added at every spawn point each frame this holds, so
         // one dip can add many.
-        if (pedestrianList.childCount < 80 && pedCerateCount >=2)
+        if (pedestrianList.childCount < 80 && pedCreateCount >=2)
         {
             for (int i = 0; i < mayPointList.Count; i++)
             {
@@ -250,7 +250,7 @@ public class GoManager : MonoBehaviour
     /// <summary>
     /// 角色击杀特效
     /// </summary>
-    public void CerateCharacterEffect(Transform target)
+    public void CreateCharacterEffect(Transform target)
     {
         GameObject characterObj = Resources.Load("CharacterEffect") as GameObject;
         GameObject obj = Instantiate(characterObj,target);

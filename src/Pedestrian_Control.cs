@@ -75,7 +75,7 @@ public class Pedestrian_Control : MonoBehaviour
     /// <summary>
     /// 是否Player拖尾
     /// </summary>
-    private bool isPlayerChlid;
+    private bool isPlayerChild;
 
     /// <summary>
     /// 移动速度
@@ -91,7 +91,7 @@ public class Pedestrian_Control : MonoBehaviour
 
     private void Start()
     {
-        // Every pedestrian starts neutral and white whatever the Inspector holds; PlayerChlid may
+        // Every pedestrian starts neutral and white whatever the Inspector holds; PlayerChild may
         // then claim it for the player.
         characterType = CharacterType.PEDESTRIAN;
         pedestrianMaterial = character.GetComponent<SkinnedMeshRenderer>().material;
@@ -103,7 +103,7 @@ public class Pedestrian_Control : MonoBehaviour
         randomRotateNum = Random.Range(1, 3);
         // Seconds of the timed wall turn; at 100 degrees a second this gives 80 to 200 degrees.
         randomRotateNum2 = Random.Range(0.8f, 2f);
-        PlayerChlid();
+        PlayerChild();
     }
     
 
@@ -114,7 +114,7 @@ public class Pedestrian_Control : MonoBehaviour
         
         // A pre-tagged follower stands still with its controller off, matching the player's
         // colour, until the player first moves; then it follows at speed 5.
-        if (isPlayerChlid)
+        if (isPlayerChild)
         {
             Player_Control playerCs = GameObject.Find("Player").GetComponent<Player_Control>();
             if (pedestrianMaterial.color != playerCs.playerMaterial.color)
@@ -125,14 +125,14 @@ public class Pedestrian_Control : MonoBehaviour
             {
                 characterController.enabled = true;
                 moveSpeed = 5;
-                isPlayerChlid = false;
+                isPlayerChild = false;
             }
         }
     }
     
 
     //Player自成一族
-    private void PlayerChlid()
+    private void PlayerChild()
     {
         
 
@@ -147,8 +147,8 @@ public class Pedestrian_Control : MonoBehaviour
             lead_Transform = lead.transform;
             pedestrianMaterial.color = lead.GetComponent<Player_Control>().playerMaterial.color;
             characterController.enabled = false;
-            isPlayerChlid = true;
-            GoManager._instance.CerateCharacterEffect(transform);
+            isPlayerChild = true;
+            GoManager._instance.CreateCharacterEffect(transform);
         }
     }
 
@@ -158,7 +158,7 @@ public class Pedestrian_Control : MonoBehaviour
     private void OnControllerColliderHit(ControllerColliderHit o)
     {
         //先判断lead_Transform是否把自己设置为父类了,在判断碰撞的物体是否有Pedestrian脚本
-        if (lead_Transform != null && !isPlayerChlid)
+        if (lead_Transform != null && !isPlayerChild)
         {
             
 
@@ -179,7 +179,7 @@ public class Pedestrian_Control : MonoBehaviour
                     // The recruit gets this pedestrian's leader, not this pedestrian, so chains
                     // stay one level deep and the leader's count rises.
                     SetFollow(pCs, pedestrianMaterial, characterType, lead_Transform);
-                    GoManager._instance.CerateCharacterEffect(o.transform);
+                    GoManager._instance.CreateCharacterEffect(o.transform);
                 }
             }
             else if (o.transform.GetComponent<EnemyAI_Control>() != null){
@@ -203,7 +203,7 @@ public class Pedestrian_Control : MonoBehaviour
     {
 
         // A waiting player follower has a leader but still takes the wander branch, at speed 0.
-        if (lead_Transform != null && !isPlayerChlid)
+        if (lead_Transform != null && !isPlayerChild)
         {
             //限制人群,保持距离
             if (Vector3.Distance(transform.position, lead_Transform.position) < 1.5f)

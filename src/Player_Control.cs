@@ -75,7 +75,7 @@ public class Player_Control : MonoBehaviour
     void Update()
     {
         Move();
-        PerspectiveBuliding();
+        PerspectiveBuilding();
     }
     /// <summary>
     /// Speed stays 0 until PlayerPrepare runs, so even after the round starts nothing moves for
@@ -91,7 +91,7 @@ public class Player_Control : MonoBehaviour
     /// Swaps the first "Build" wall on the camera-to-player line for the see-through material and
     /// restores the previous one when the line clears or hits another wall.
     /// </summary>
-    private void PerspectiveBuliding() {
+    private void PerspectiveBuilding() {
         //玩家面对的第一个墙壁(带有Build标签的物体)
         RaycastHit _hit;
         // The origin is mirrored behind the camera (camera + (camera - rayPoint)), so walls right
@@ -143,7 +143,7 @@ public class Player_Control : MonoBehaviour
                 AudioManager._instance.Shake();
                 Pedestrian_Control pedCs = o.transform.GetComponent<Pedestrian_Control>();
                 pedCs.SetFollow(pedCs,playerMaterial,characterType,lead_Transform);
-                GoManager._instance.CerateCharacterEffect(o.transform);
+                GoManager._instance.CreateCharacterEffect(o.transform);
             }
             else
             {
@@ -156,7 +156,7 @@ public class Player_Control : MonoBehaviour
                 if (eAi_Cs.takeCount < takeCount)
                 {
                     pedCs.SetFollow(pedCs, playerMaterial, characterType, lead_Transform);
-                    GoManager._instance.CerateCharacterEffect(o.transform);
+                    GoManager._instance.CreateCharacterEffect(o.transform);
                     //跟随领队走
                     eAi_Cs.takeCount--;
                     eAi_Cs.takeCountLabel.text = eAi_Cs.takeCount.ToString();
@@ -189,7 +189,7 @@ public class Player_Control : MonoBehaviour
     /// The delay lets the start animation begin before the collider turns solid, gravity turns on
     /// and speed reaches 5.
     /// </summary>
-    public void PalyerStart()
+    public void PlayerStart()
     {
         Invoke("PlayerPrepare",0.6f);
     }

@@ -56,7 +56,7 @@ public class StartPanel : MonoBehaviour
         UIManager._instance.timer.SetActive(true);
         UIManager._instance.StartTimer();
         playerCs.nameLabel.text = AllManager.playerName.ToString();
-        player.GetComponent<Player_Control>().PalyerStart();
+        player.GetComponent<Player_Control>().PlayerStart();
         playerCs.playerMsguUIPanel.SetActive(true);
         print("开始游戏");
     }
