@@ -46,7 +46,7 @@ public class EnemyAI_Control : MonoBehaviour
     /// 名字
     /// </summary>
     [HideInInspector]
-    public string name;
+    public string enemyName;
 
     /// <summary>
     /// 动画
@@ -112,9 +112,8 @@ public class EnemyAI_Control : MonoBehaviour
         // SetEndPositionMove.
         lead_Transform = transform;
 
-        // This name field hides the inherited object name, so the label shows whatever other code
-        // assigned here.
-        nameLabel.text = name;
+        // The label shows the name that GoManager.CreateEnemys assigned.
+        nameLabel.text = enemyName;
 
     }
 

@@ -173,18 +173,18 @@ public class GoManager : MonoBehaviour
             // could make this loop forever.
             while (true)
             {
-                bool isReplay = true;
+                bool isUnique = true;
                 for (int j = 0; j < nameList.Count; j++)
                 {
                     if (nameList[j].Equals(AllManager.enemyNameArray[nameIndex]))
                     {
                         print("名字重复");
-                        isReplay = false;
+                        isUnique = false;
                         nameIndex = UnityEngine.Random.Range(0, AllManager.enemyNameArray.Length);  //重新随机数名称索引
                         break;
                     }
                 }
-                if (isReplay)
+                if (isUnique)
                 {
                     nameList.Add(AllManager.enemyNameArray[nameIndex]);
                     break;
@@ -196,18 +196,18 @@ public class GoManager : MonoBehaviour
             // this loop never ends.
             while (true)
             {
-                bool isReplay = true;
+                bool isUnique = true;
                 for (int j = 0; j < indexList.Count; j++)
                 {
                     if (indexList[j] == posIndex)
                     {
                         print("位置重复");
-                        isReplay = false;
+                        isUnique = false;
                         posIndex = UnityEngine.Random.Range(0, mayPointList.Count);//重新随机数位置索引
                         break;
                     }
                 }
-                if (isReplay)
+                if (isUnique)
                 {
                     indexList.Add(posIndex);
                     break;
@@ -217,7 +217,7 @@ public class GoManager : MonoBehaviour
             GameObject obj = Instantiate(enemyObj, enemys);
             obj.name = enemyObj.name + i;
             EnemyAI_Control obj_Cs = obj.GetComponent<EnemyAI_Control>();
-            obj_Cs.name = AllManager.enemyNameArray[nameIndex];
+            obj_Cs.enemyName = AllManager.enemyNameArray[nameIndex];
             // i = 0 gives ENEMY1 (value 2), up to i = 8 giving ENEMY9.
             obj_Cs.characterType = (CharacterType)(i +2);
             // i = 0 gives layer 14 and follower layer 15; i = 8 gives 30 and 31.

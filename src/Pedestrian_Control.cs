@@ -13,7 +13,7 @@ public class Pedestrian_Control : MonoBehaviour
     /// 随机转向
     /// </summary>
     int randomRotateNum;
-    float randomRotateNum2;
+    float randomRotateDuration;
 
     /// <summary>
     /// 父级Transform
@@ -102,7 +102,7 @@ public class Pedestrian_Control : MonoBehaviour
         // when both sides are blocked.
         randomRotateNum = Random.Range(1, 3);
         // Seconds of the timed wall turn; at 100 degrees a second this gives 80 to 200 degrees.
-        randomRotateNum2 = Random.Range(0.8f, 2f);
+        randomRotateDuration = Random.Range(0.8f, 2f);
         PlayerChild();
     }
     
@@ -288,14 +288,14 @@ public class Pedestrian_Control : MonoBehaviour
         }
         else if (isLeft && isRight && isCollider){
             // Boxed in on both sides and ahead: the flags clear and the fixed-side turn runs for
-            // randomRotateNum2 seconds. A wall with fewer than two side flags matches no branch,
-            // so there is no turn.
+            // randomRotateDuration seconds. A wall with fewer than two side flags matches no
+            // branch, so there is no turn.
             isRandomTimeRotate = true;
             isLeft = false;
             isRight = false;
             isCollider = false;
             // The next OnTriggerStay sets the flags again while the sensors still overlap.
-            Invoke("RandomRotateTime", randomRotateNum2);
+            Invoke("RandomRotateTime", randomRotateDuration);
         }
     }
 
