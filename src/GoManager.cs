@@ -264,14 +264,13 @@ public class GoManager : MonoBehaviour
     /// </summary>
     /// <returns></returns>
     private Save SaveData() {
-        Save save = new Save
+        return new Save
         {
             save_playerName = AllManager.playerName,
             save_topScore = AllManager.topScore,
             save_isAudio = AllManager.isAudio,
             save_isShake = AllManager.isShake
         };
-        return save;
     }
     /// <summary>
     /// 生成json数据,同时保存到本地

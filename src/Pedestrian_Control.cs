@@ -95,7 +95,7 @@ public class Pedestrian_Control : MonoBehaviour
         // then claim it for the player.
         characterType = CharacterType.PEDESTRIAN;
         pedestrianMaterial = character.GetComponent<SkinnedMeshRenderer>().material;
-        pedestrianMaterial.color = new Color(1, 1, 1);
+        pedestrianMaterial.color = Color.white;
         atr = GetComponent<Animator>();
         characterController = GetComponent<CharacterController>();
         // Integer Range excludes 3, so this is 1 or 2: the fixed side this pedestrian turns to
@@ -274,16 +274,16 @@ public class Pedestrian_Control : MonoBehaviour
         // a wall use the fixed random side.
         if (isRight && !isLeft && !isCollider)
         {
-            transform.Rotate((new Vector3(0, 1, 0)) * Time.deltaTime * rotateSpeed);
+            transform.Rotate(Vector3.up * Time.deltaTime * rotateSpeed);
         }
         else if (isLeft && !isRight && !isCollider){
-            transform.Rotate((new Vector3(0, -1, 0)) * Time.deltaTime * rotateSpeed);
+            transform.Rotate(Vector3.down * Time.deltaTime * rotateSpeed);
         }
         else if (isLeft && isRight && !isCollider){
             if(randomRotateNum == 1){
-                transform.Rotate((new Vector3(0, 1, 0)) * Time.deltaTime * rotateSpeed);
+                transform.Rotate(Vector3.up * Time.deltaTime * rotateSpeed);
             }else{
-                transform.Rotate((new Vector3(0, -1, 0)) * Time.deltaTime * rotateSpeed);
+                transform.Rotate(Vector3.down * Time.deltaTime * rotateSpeed);
             }
         }
         else if (isLeft && isRight && isCollider){
@@ -310,9 +310,9 @@ public class Pedestrian_Control : MonoBehaviour
         if (isRandomTimeRotate)
         {
             if (randomRotateNum == 1){
-                transform.Rotate((new Vector3(0, 1, 0)) * Time.deltaTime * rotateSpeed);
+                transform.Rotate(Vector3.up * Time.deltaTime * rotateSpeed);
             }else{
-                transform.Rotate((new Vector3(0, -1, 0)) * Time.deltaTime * rotateSpeed);
+                transform.Rotate(Vector3.down * Time.deltaTime * rotateSpeed);
             }
         }
     }

@@ -22,6 +22,16 @@ namespace UnityEngine
             get { return new Vector3(0, 0, 0); }
         }
 
+        public static Vector3 up
+        {
+            get { return new Vector3(0, 1, 0); }
+        }
+
+        public static Vector3 down
+        {
+            get { return new Vector3(0, -1, 0); }
+        }
+
         public float this[int i]
         {
             get { return i == 0 ? x : i == 1 ? y : z; }
@@ -66,6 +76,11 @@ namespace UnityEngine
         public static Color red
         {
             get { return new Color(1, 0, 0); }
+        }
+
+        public static Color white
+        {
+            get { return new Color(1, 1, 1); }
         }
 
         public static bool operator ==(Color x, Color y) { return x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a; }
