@@ -62,7 +62,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job1_LaunchReadsTheSaveOrDefaults()
+    public void LaunchReadsTheSaveOrDefaults()
     {
         Launch();
         Assert.Equal("游客", Find("NameInput").GetComponent<InputField>().text);
@@ -81,7 +81,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job2_ColourWrapsAtBothEnds()
+    public void ColourWrapsAtBothEnds()
     {
         Launch();
         Do("send StartPanel OnLeftSelectColorButton");
@@ -93,7 +93,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job3_StartSavesTheNameAndRunsTheRound()
+    public void StartSavesTheNameAndRunsTheRound()
     {
         Launch();
         Do("type NameInput Ann", "send StartPanel OnStartGameButton");
@@ -114,7 +114,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job3_AnEmptyNameIsTheGuest()
+    public void AnEmptyNameIsTheGuest()
     {
         Launch("{\"save_playerName\":\"Bob\",\"save_topScore\":0,\"save_isAudio\":true,\"save_isShake\":true}");
         Do("type NameInput", "send StartPanel OnStartGameButton");
@@ -123,7 +123,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job4_SettingsShowSaveAndApply()
+    public void SettingsShowSaveAndApply()
     {
         Launch("{\"save_playerName\":\"Bob\",\"save_topScore\":0,\"save_isAudio\":false,\"save_isShake\":true}");
         Do("send StartPanel OnSettingButton", "run 0.05");
@@ -144,7 +144,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job5_SoundsLastTheirTimeAndOnlyWhileOn()
+    public void SoundsLastTheirTimeAndOnlyWhileOn()
     {
         Launch();
         AudioManager._instance.ButtonAudio_Play();
@@ -169,7 +169,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job6_PedestriansComeInWavesAndAreToppedUp()
+    public void PedestriansComeInWavesAndAreToppedUp()
     {
         Launch();
         Assert.Equal(10, Find("PedestrianList").transform.childCount);
@@ -187,7 +187,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job7_NineDifferentRivals()
+    public void NineDifferentRivals()
     {
         Launch();
         Do("run 0.05");
@@ -201,7 +201,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job8_RecruitsJoinTheirLeader()
+    public void RecruitsJoinTheirLeader()
     {
         Launch();
         Do("send StartPanel OnStartGameButton", "run 0.7");
@@ -245,7 +245,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job9_TakeOverOnlyFromASmallerRival()
+    public void TakeOverOnlyFromASmallerRival()
     {
         Launch();
         Do("send StartPanel OnStartGameButton", "run 0.7");
@@ -279,7 +279,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job10_PedestriansTurnAwayFromWalls()
+    public void PedestriansTurnAwayFromWalls()
     {
         Launch();
         Do("run 0.05");
@@ -303,7 +303,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job11_TheWallBeforeThePlayerIsSeeThroughUntilPassed()
+    public void TheWallBeforeThePlayerIsSeeThroughUntilPassed()
     {
         Launch();
         MeshRenderer wall = Engine.Objects.First(o => o.name == "Building" && o.transform.position.z < 0).GetComponent<MeshRenderer>();
@@ -313,7 +313,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job12_CameraFollowsAndNearLabelsFaceIt()
+    public void CameraFollowsAndNearLabelsFaceIt()
     {
         Launch();
         Do("send StartPanel OnStartGameButton", "turn 90", "run 2");
@@ -329,7 +329,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job13_TheRoundEndsAndANewBestIsSaved()
+    public void TheRoundEndsAndANewBestIsSaved()
     {
         Launch();
         Do("send StartPanel OnStartGameButton", "run 119.9");
@@ -350,7 +350,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job13_ALowerScoreLeavesTheBest()
+    public void ALowerScoreLeavesTheBest()
     {
         Launch("{\"save_playerName\":\"Bob\",\"save_topScore\":500,\"save_isAudio\":true,\"save_isShake\":true}");
         Do("send StartPanel OnStartGameButton", "run 121.1");
@@ -359,7 +359,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job14And15_BackKeyAndExitDialog()
+    public void BackKeyAndExitDialog()
     {
         Launch();
         Do("key Escape", "run 0.05");
@@ -381,7 +381,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job16_AndroidBridge()
+    public void AndroidBridge()
     {
         Launch();
         Assert.Equal(1, Lines("Android: GetAdNum()"));
@@ -407,7 +407,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job17_AstarMoveFillsAGrid()
+    public void AstarMoveFillsAGrid()
     {
         Launch();
         var prefab = new GameObject("Copy");
